@@ -1,0 +1,8 @@
+/// <summary>
+/// ステージデータ.
+/// </summary>
+public struct StageData 
+{
+	//エネミーの機体
+	public int eneBall;
+}
