@@ -13,10 +13,11 @@ public class ClassTool{
 
 	//外部出力
 	public static void ExportString(string exportData){
+		GUIUtility.systemCopyBuffer = exportData;
 	}
 	//外部入力
 	public static string ImportString(){
-		string importString = string.Empty;
+		string importString = GUIUtility.systemCopyBuffer;
 		return importString;
 	}
 

@@ -9,9 +9,8 @@ public class TopShot : commonShot {
 	}
 	// Update is called once per frame
 	void Update () {
-		// The view point is the parent's position plus AddArrow3d of its z angle; parent must be
-		// set.
-		parent.SetViewPoint(parent.transform.position+ClassTool.AddArrow3d(parent.transform.eulerAngles.z));
+		// The view point is 1 unit ahead of the parent along its z angle; parent must be set.
+		parent.SetViewPoint(parent.transform.position+ClassTool.AddArrow3d(parent.transform.eulerAngles.z,1));
 
 	}
 }

@@ -1665,7 +1665,7 @@ public class ball : MonoBehaviour {
 					dist.Normalize();
 					// The push grows with the target's mass, so heavy and light units are shoved
 					// the same distance.
-					go.SendMessage("SetAcc",dist*370*100.0f*go.rigidbody2D.mass);
+					go.SendMessage("SetAcc",new DamegeInfo(0,dist*370*100.0f*go.rigidbody2D.mass,DefAction.None));
 				}
 			}
 		}else{

@@ -149,6 +149,7 @@ public class main : MonoBehaviour
         // Size is enemy children plus either one player ball (aaa true) or every "plBall"-tagged
         // object; the trim below drops any unused slots.
         ball[] allBalls2 = new ball[enemyBallCount + (aaa ? 1 : allBallsTmp.Length)];
+        eneBalls = new GameObject[enemyBallCount];
         int co = 0;
 
         if (allBallsTmp != null)
@@ -199,6 +200,7 @@ public class main : MonoBehaviour
                     // on the same stage shrinks it further, e.g. 100 then 80 then 64.
                     allBalls2[co].maxLife *= 0.8f;
                     allBalls2[co].renderer.material.color = new Color(1f, 0.6f, 0.9f);
+                    eneBalls[co - max] = child.gameObject;
 
                     co++;
                 }

@@ -332,6 +332,12 @@ public class menu : MonoBehaviour {
 				}
 				break;
 			case 0 :
+				//設計コードへ
+				if(ClassTool.Button(Screen.width/4-50,Screen.height*3/4- 50,110, 110, CodeTexture,KeyCode.JoystickButton2)){
+					mystical.SetActive(false);
+					IsCode=1;
+					ClassTool.ButtonEffect(Screen.width/4,Screen.height*3/4);
+				}
 				if(GlobalParam.GetInstance().wingUnlock[stage]>=1){//僚機の有無
 					//options
 					if(ClassTool.Button(Screen.width/4*3-50,Screen.height*3/4- 50,110, 110, OptionTexture,KeyCode.JoystickButton3)){
