@@ -102,7 +102,7 @@ public class Gatya : MonoBehaviour {
 		ball b = commonData.GetInstance().plBalls[getBall].GetComponent<ball>();
 		tm.text = b.name;
 		if (Application.systemLanguage == SystemLanguage.Japanese){
-			if (GlobalParam.GetInstance().unlock[getBall] >= 1) {
+			if (GlobalParam.GetInstance().unlock[getBall] > 1) {
 				tm2.text = "機数が1増えました：" + GlobalParam.GetInstance().unlock[getBall] + "機";
 			}
 			else {
@@ -110,7 +110,7 @@ public class Gatya : MonoBehaviour {
 			}
 		}
 		else {
-			if (GlobalParam.GetInstance().unlock[getBall] >= 1) {
+			if (GlobalParam.GetInstance().unlock[getBall] > 1) {
 				tm2.text = "Machine addition：" + GlobalParam.GetInstance().unlock[getBall] + "";
 				}
 			else {

@@ -21,11 +21,6 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 		seSource = gameObject.AddComponent<AudioSource>();
 	}
 
-	void Update () {
-		bgmSource.volume = volume.BGM;
-		bgmSource.mute = volume.Mute;
-	}
-
 	//	BGM再生（前のBGMと入れ替え）
 	public void PlayBGM(int index) {
 		if (index < 0 || index >= BGM.Length || BGM[index] == null) return;

@@ -106,7 +106,7 @@ public class messageBox : MonoBehaviour
 		
 		if(MessageList!=null&&MessageList.Length>count ){
 			push=false;
-			if(Application.systemLanguage==SystemLanguage.Japanese||EnMessageList.Length<=(count-1)){
+			if(Application.systemLanguage==SystemLanguage.Japanese||EnMessageList.Length<=count){
 				Message = MessageList[count];
 			}else{
 				EnMessage = EnMessageList[count];

@@ -105,8 +105,10 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		// Inactive objects get no messages.
 		public void SendMessage(string methodName, object value)
 		{
+			if (!activeInHierarchy) return;
 			foreach (Component c in components.ToArray())
 				if (!c.destroyed) Engine.Call(c, methodName, value, true);
 		}
