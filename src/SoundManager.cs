@@ -24,7 +24,6 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 	//	BGM再生（前のBGMと入れ替え）
 	public void PlayBGM(int index) {
 		if (index < 0 || index >= BGM.Length || BGM[index] == null) return;
-		bgmSource.Stop();
 		bgmSource.clip = BGM[index];
 		bgmSource.volume = volume.BGM;
 		bgmSource.mute = volume.Mute;

@@ -121,7 +121,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject;
-		public Collider2D collider;
 		public Vector2 relativeVelocity;
 		public ContactPoint2D[] contacts;
 	}
@@ -129,7 +128,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 		public float distance;
 	}
 
@@ -143,7 +141,7 @@ namespace UnityEngine
 			{
 				float t;
 				if (Engine.SegmentHits(start, end, c.bounds, out t))
-					hits.Add(new RaycastHit2D { collider = c, point = start + (end - start) * t, distance = (end - start).magnitude * t });
+					hits.Add(new RaycastHit2D { collider = c, distance = (end - start).magnitude * t });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			int count = Math.Min(hits.Count, results.Length);

@@ -390,7 +390,7 @@ namespace UnityEngine
 			Vector2 v1 = self.rigidbody2D != null ? self.rigidbody2D.velocity : Vector2.zero;
 			Vector2 v2 = other.rigidbody2D != null ? other.rigidbody2D.velocity : Vector2.zero;
 			Vector2 point = (self.transform.position + other.transform.position) / 2;
-			return new Collision2D { gameObject = other.gameObject, collider = other, relativeVelocity = v1 - v2, contacts = new[] { new ContactPoint2D { point = point } } };
+			return new Collision2D { gameObject = other.gameObject, relativeVelocity = v1 - v2, contacts = new[] { new ContactPoint2D { point = point } } };
 		}
 	}
 }
