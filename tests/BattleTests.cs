@@ -72,12 +72,7 @@ public class BattleTests
 	// A gun whose shots fly at 8 units a second and do `damage`.
 	internal static commonShot Gun(string name, int damage)
 	{
-		GameObject go = Engine.Prefab(name);
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<Collider2D>().isTrigger = true;
-		go.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-		Shot s = go.AddComponent<Shot>();
-		s.ExplPrefab = Engine.Prefab("expl");
+		commonShot s = World.Bullet(name, typeof(Shot));
 		s.speed = 400;
 		s.damege = damage;
 		return s;

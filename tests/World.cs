@@ -94,13 +94,14 @@ static class World
 		b.subBullet = b.prBullet;
 		return b;
 	}
-	public static commonShot Bullet(string name)
+	// A trigger shot prefab of the given kind (commonShot when none is given).
+	public static commonShot Bullet(string name, Type kind = null)
 	{
 		GameObject go = Engine.Prefab(name);
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<Collider2D>().isTrigger = true;
 		go.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-		commonShot shot = go.AddComponent<commonShot>();
+		commonShot shot = (commonShot)go.AddComponent(kind ?? typeof(commonShot));
 		shot.ExplPrefab = Engine.Prefab("expl");
 		return shot;
 	}
