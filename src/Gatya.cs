@@ -267,7 +267,7 @@ public class Gatya : MonoBehaviour {
 					  		  && c1.gatya[2] == bet[2]) {
 						 			ero2 -= 100 * GlobalParam.GetInstance().capture[i2] + 1000;
 					 	  		}
-								if (ero2 <= 0) break;
+								if (ero2 < 0) break;
 						i2++;
 					}
 

@@ -109,8 +109,6 @@ public class Laboratory : MonoBehaviour {
         gs.alignment = TextAnchor.MiddleCenter; //centering
 		if(upFlag == true)
 		{
-			// Space also triggers the Cancel check below on the same frame; both run and Cancel
-			// sees reviewObj already null.
 			if(GUI.Button(new Rect(Screen.width / 2 - 105,Screen.height * 3 / 4 - 105,210,210), OkTexture,gs) || Input.GetKeyDown(KeyCode.JoystickButton1)		//ボタンを追加
 			    || Input.GetKeyDown("space")){
 				ClassTool.ButtonVisible = true;
@@ -123,6 +121,7 @@ public class Laboratory : MonoBehaviour {
 				GlobalParam.GetInstance().score -= (int)Mathf.Pow(2,GlobalParam.GetInstance().kasan)*10;
 				GlobalParam.GetInstance().kasan ++;
 				upFlag = false;
+				return;
 			}
 			
 			if(GUI.Button(new Rect(Screen.width / 2 - 105+200,Screen.height * 3 / 4 - 105,210,210), CancelTexture,gs) || Input.GetKeyDown(KeyCode.JoystickButton0)		//ボタンを追加
@@ -131,6 +130,7 @@ public class Laboratory : MonoBehaviour {
 				reviewObj.NextMessage();
 				reviewObj = null;
 				upFlag = false;
+				return;
 			}
 		}else if(reviewObj != null)
 		{

@@ -196,9 +196,6 @@ public class main : MonoBehaviour
                         Debug.LogError("allBallsTmp[i]:NULL");
                     }
                     allBalls2[co].TrunNo = max;
-                    // Enemy max life is cut to 80% each time this runs, so calling InitBall again
-                    // on the same stage shrinks it further, e.g. 100 then 80 then 64.
-                    allBalls2[co].maxLife *= 0.8f;
                     allBalls2[co].renderer.material.color = new Color(1f, 0.6f, 0.9f);
                     eneBalls[co - max] = child.gameObject;
 
@@ -695,10 +692,14 @@ public class main : MonoBehaviour
         {
             if (ba != null)
             {
+                // Enemy max life is cut to 80% once a sortie.
+                if (ba.gameObject.tag == "eneBall")
+                {
+                    ba.maxLife *= 0.8f;
+                }
+                ba.InitBall();
                 ba.TrunStart(Trun);
             }
-            // Called even when ba is null, which would throw.
-            ba.InitBall();
         }
     }
     private IEnumerator WaitAndNext()

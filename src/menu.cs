@@ -245,6 +245,18 @@ public class menu : MonoBehaviour {
 							reviewObj.EnMessage="YOU CAN NOT USE MY DESIGN CODE";
 							break;
 						} 
+						if(((id+year+month+day)%67+15)!=checkCode){
+							reviewObj=(messageBox)Instantiate(mbPrefab,Vector3.zero,Quaternion.identity);
+							reviewObj.Message="設計コードが正しくありません";
+							reviewObj.EnMessage="DESIGN CODE IS ERROR";
+							break;
+						}
+						if(DateTime.Now>new DateTime(year+2000,month,day).AddDays(7)){
+							reviewObj=(messageBox)Instantiate(mbPrefab,Vector3.zero,Quaternion.identity);
+							reviewObj.Message="設計コードの有効期限が過ぎています";
+							reviewObj.EnMessage="EXPIRATION DATE OF THE DESIGN CODE HAS PASSED";
+							break;
+						}
 						bool flag=false;
 						for(int i = 0 ; i< GlobalParam.GetInstance().giveId.Length;i++){
 							int d = GlobalParam.GetInstance().giveId[i];
@@ -261,18 +273,6 @@ public class menu : MonoBehaviour {
 							}
 						}
 						if(flag)break;
-						if(DateTime.Now>new DateTime(year+2000,month,day).AddDays(7)){
-							reviewObj=(messageBox)Instantiate(mbPrefab,Vector3.zero,Quaternion.identity);
-							reviewObj.Message="設計コードの有効期限が過ぎています";
-							reviewObj.EnMessage="EXPIRATION DATE OF THE DESIGN CODE HAS PASSED";
-							break;
-						}
-						if(((id+year+month+day)%67+15)!=checkCode){
-							reviewObj=(messageBox)Instantiate(mbPrefab,Vector3.zero,Quaternion.identity);
-							reviewObj.Message="設計コードが正しくありません";
-							reviewObj.EnMessage="DESIGN CODE IS ERROR";
-							break;
-						}
 						flag=true;
 						for(int i = 0 ; i< sr.Length;i++){
 							if(GlobalParam.GetInstance().wingUnlock[i]==0){
@@ -294,6 +294,7 @@ public class menu : MonoBehaviour {
 								reviewObj.Message="僚機["+balldata.name +"]が使用可能になりました";
 								reviewObj.EnMessage="UNLOCK WINGMAN ["+balldata.name+"]";
 								GlobalParam.GetInstance().wingUnlock[rnd] = 1;
+								GlobalParam.GetInstance().Save();
 								break;
 							}
 						}

@@ -83,9 +83,13 @@ public class BattleTests
 	{
 		Begin();
 		World.Enemy(World.Stage(1), "f1", 1, new Vector3(0, 3, 0));
-		Sortie(1, g => g.option[0] = 1, OptionAction.None, OptionAction.Lader);
+		Open(1, g => g.option[0] = 1, OptionAction.None, OptionAction.Lader);
+		opts[1].setAp = 200;
+		World.Tap(KeyCode.Space);
 		ball p = m.mainBall;
 		Assert.False(m.isMenu());
+		// The first turn's HUD shows the AP less the option's setAp, as every later turn does.
+		Assert.Equal("800", Text("Score"));
 		Assert.Equal("f0(Clone)", p.gameObject.name);
 		Assert.Equal(2, p.level);
 		Assert.Same(opts[1], p.optionData);

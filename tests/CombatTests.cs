@@ -187,6 +187,8 @@ public class CombatTests
 		Assert.True(Engine.RunUntil(() => weak == null, 2));
 		Engine.Run(0.3f);
 		Assert.True(full != null);
+		// The 80 % cut comes once a sortie, not again at each enemy's end.
+		Assert.Equal(8f, full.maxLife);
 		Assert.Contains("se24 1", Engine.Played);
 		Assert.Equal(1, GlobalParam.GetInstance().capture[1]);
 		Assert.Equal(1, GlobalParam.GetInstance().getCap);

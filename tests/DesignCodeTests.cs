@@ -51,7 +51,7 @@ public class DesignCodeTests
 	}
 
 	[Fact]
-	public void GiveCopiesTodaysCodeAndTakeAcceptsAFriendsTypedCodeOnce()
+	public void GiveCopiesTodaysCodeAndTakeAcceptsAFriendsCodeOnceAfterATypo()
 	{
 		OpenCodes();
 		Assert.Null(GameObject.Find("mystical_02"));
@@ -65,12 +65,16 @@ public class DesignCodeTests
 		World.Tap(KeyCode.JoystickButton3);
 		Engine.Frame();
 		Assert.Equal("僚機を受取る", Hangar.Info.text);
-		string friend = Code(1, DateTime.Now.AddDays(-6));
-		Engine.Type(friend);
+		// A mistyped month (13) fails the check and does not use up the friend's code.
+		Engine.Type(Convert.ToBase64String(new byte[] { 1, 26, 13, 1, 0, 15 }));
 		World.Tap(KeyCode.JoystickButton1);
-		string shown = Answer();
-		Assert.Equal("UNLOCK WINGMAN [f" + Array.FindIndex(GlobalParam.GetInstance().wingUnlock, 1, w => w >= 1) + "]", shown);
+		Assert.Equal("DESIGN CODE IS ERROR", Answer());
+		string friend = Code(1, DateTime.Now.AddDays(-6));
+		string shown = Paste(friend);
+		int unlocked = Array.FindIndex(GlobalParam.GetInstance().wingUnlock, 1, w => w >= 1);
+		Assert.Equal("UNLOCK WINGMAN [f" + unlocked + "]", shown);
 		Assert.Equal(2, Wingmen());
+		Assert.Equal(1, PlayerPrefs.GetInt("wingUnlock" + unlocked));
 		Assert.Equal("IT IS ALREADY USED IN THE DESIGN CODE", Paste(friend));
 		Assert.Equal(2, Wingmen());
 		World.Tap(KeyCode.JoystickButton0);

@@ -75,15 +75,15 @@ public class GatyaTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	// Stakes cost 10^level each, up to level 4; f1 (Rare 1) weighs 81, f0 (Rare 6, pattern
-	// unmatched) nothing for all its captures.
+	// Stakes cost 10^level each, up to level 4; f1 (Rare 5) weighs 1, f0 (Rare 6, pattern
+	// unmatched) nothing for all its captures, so the draw 0 falls to f1.
 	[Fact]
 	public void StakesCostTenToTheLevelCapAtFourAndRefuseWithoutGold()
 	{
 		World.Fresh();
 		PlayerPrefs.SetInt("unlock0", 1);
 		PlayerPrefs.SetInt("capture0", 1000);
-		Gatya(10003, false, Plane("f0", 6, 0, 1, 0), Plane("f1", 1));
+		Gatya(10003, false, Plane("f0", 6, 0, 1, 0), Plane("f1", 5));
 		Confirm();
 		Assert.Equal("Please take the money", Close());
 		for (int i = 0; i < 4; i++) Stake(0);

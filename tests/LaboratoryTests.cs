@@ -33,7 +33,7 @@ public class LaboratoryTests
 		Assert.Equal("2,000GOLD", gold.text);
 		World.Click(240, 408);
 		Assert.StartsWith("20GOLD  UP PRODUCTIVITY?", World.Shown(World.OpenBox()));
-		World.Click(480, 408);
+		World.Tap(KeyCode.Space);
 		Assert.Null(World.OpenBox());
 		Assert.Equal(1980, GlobalParam.GetInstance().score);
 		Engine.Frame();
@@ -53,8 +53,9 @@ public class LaboratoryTests
 		Assert.InRange(Gold(), 350, 353);
 		World.Click(240, 408);
 		Assert.StartsWith("80GOLD", World.Shown(World.OpenBox()));
-		World.Click(680, 408);
+		World.Tap(KeyCode.JoystickButton0);
 		Assert.Null(World.OpenBox());
+		Assert.False(ClassTool.FadeFlag);
 		Assert.Equal(3, GlobalParam.GetInstance().kasan);
 		World.Click(720, 408);
 		World.Settle();
