@@ -66,11 +66,15 @@ public class ClassTool{
 			} else {
 				return true;
 			}
-		} else if (Input.GetKeyDown (kc)) {
+		} else if (KeyDown (kc)) {
 			return true;
 		} else {
 			return false;
 		}
+	}
+	// OnGUI runs once for each GUI event, so a key press counts only in the frame's one Repaint.
+	public static bool KeyDown (KeyCode kc){
+		return Input.GetKeyDown (kc) && Event.current.type == EventType.Repaint;
 	}
 	//ボタンタッチエフェクト
 	public static void ButtonEffect (float x1,float y1){

@@ -215,7 +215,7 @@ public class Gatya : MonoBehaviour {
 		else {
 			pst = PushTexture;
 		}
-		if (ClassTool.Button(Screen.width * 3 / 4 - 105, Screen.height * 3 / 4 - 105, 210, 210, pst, KeyCode.JoystickButton1) || Input.GetKeyDown("space")){
+		if (ClassTool.Button(Screen.width * 3 / 4 - 105, Screen.height * 3 / 4 - 105, 210, 210, pst, KeyCode.JoystickButton1) || ClassTool.KeyDown(KeyCode.Space)){
 			if (mb == null || !mb.ViewFlag) {
 				ero = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
 				if (ero <= 3) {
@@ -288,7 +288,7 @@ public class Gatya : MonoBehaviour {
 			}
 		}
 		if (ClassTool.Button(Screen.width - 110, Screen.height - 110, 110, 110, BackTexture)
-		    || Input.GetKeyDown(KeyCode.JoystickButton0)) {
+		    || ClassTool.KeyDown(KeyCode.JoystickButton0)) {
 			ClassTool.LoadLevel("Laboratory");
 			ClassTool.ButtonEffect(Screen.width, Screen.height);
 		}

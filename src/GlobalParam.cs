@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// 各シーン間で、引数・戻り値の受け渡し用
@@ -77,7 +78,7 @@ public class GlobalParam : MonoBehaviour{
 		score = 10;
 		maxScore = 2000;
 
-		date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+		date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 
         // The key "unlock0" marks whether any save exists at all.
         if (PlayerPrefs.HasKey("unlock" + 0) && !debugFlag) {
@@ -128,7 +129,7 @@ public class GlobalParam : MonoBehaviour{
 			id = UnityEngine.Random.Range(2, 255);
 		}
 		if (date == String.Empty) {
-			date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+			date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 		// The first aircraft is always usable, even on a fresh save.
 		if (unlock[0] == 0) {

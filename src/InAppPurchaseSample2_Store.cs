@@ -321,7 +321,7 @@ public class InAppPurchaseSample2_Store : MonoBehaviour
             }
             // The controller button fires even while GUI.enabled is false, since it is read from
             // Input and not from the GUI button.
-            if (GUI.Button(guiBtnRect, "Purchase") || Input.GetKeyDown(KeyCode.JoystickButton1)) // If you pressed the purchase button
+            if (GUI.Button(guiBtnRect, "Purchase") || ClassTool.KeyDown(KeyCode.JoystickButton1)) // If you pressed the purchase button
             {
                 // Ignored while a message dialog is open, so one result message is not stacked
                 // with a new purchase.
@@ -362,7 +362,7 @@ public class InAppPurchaseSample2_Store : MonoBehaviour
               
         // Return to boot screen
         guiBtnRect.x += guiElementWidth;
-        if (GUI.Button(guiBtnRect, "Back") || Input.GetKeyDown(KeyCode.JoystickButton0)) // If the end button is pressed
+        if (GUI.Button(guiBtnRect, "Back") || ClassTool.KeyDown(KeyCode.JoystickButton0)) // If the end button is pressed
         {
             try {
                 SoundManager.Instance.PlaySE(5);

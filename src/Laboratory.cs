@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 //訓練場
 public class Laboratory : MonoBehaviour {
@@ -46,13 +47,13 @@ public class Laboratory : MonoBehaviour {
 	void Update()
 	{		
 		//計算
-		goldNow = GlobalParam.GetInstance().score + (int)(DateTime.Now - DateTime.Parse(GlobalParam.GetInstance().date)).TotalSeconds * GlobalParam.GetInstance().kasan;
+		goldNow = GlobalParam.GetInstance().score + (int)(DateTime.Now - DateTime.Parse(GlobalParam.GetInstance().date, CultureInfo.InvariantCulture)).TotalSeconds * GlobalParam.GetInstance().kasan;
 		// When capped, score and date are reset so the displayed value stops growing past
 		// maxScore.
 		if(goldNow > GlobalParam.GetInstance().maxScore){
 			GlobalParam.GetInstance().score = GlobalParam.GetInstance().maxScore;//プレイヤーデータのスコアに入力
 			goldNow = GlobalParam.GetInstance().maxScore;
-			GlobalParam.GetInstance().date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+			GlobalParam.GetInstance().date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 		if(Application.systemLanguage == SystemLanguage.Japanese)
 		{
@@ -88,16 +89,16 @@ public class Laboratory : MonoBehaviour {
 	{
 		if(GlobalParam.GetInstance().date==string.Empty)
 		{
-			GlobalParam.GetInstance().date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+			GlobalParam.GetInstance().date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 		// date must be in the format written here; the saved score is brought up to now and the
 		// timestamp reset, so income is not counted twice.
-		GlobalParam.GetInstance().score += (int)(DateTime.Now - DateTime.Parse(GlobalParam.GetInstance().date)).TotalSeconds * GlobalParam.GetInstance().kasan;
+		GlobalParam.GetInstance().score += (int)(DateTime.Now - DateTime.Parse(GlobalParam.GetInstance().date, CultureInfo.InvariantCulture)).TotalSeconds * GlobalParam.GetInstance().kasan;
 		if(GlobalParam.GetInstance().score > GlobalParam.GetInstance().maxScore)
 		{
 			GlobalParam.GetInstance().score = GlobalParam.GetInstance().maxScore;
 		}
-		GlobalParam.GetInstance().date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+		GlobalParam.GetInstance().date = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 		GlobalParam.GetInstance().Save();
 	}
 	
@@ -109,8 +110,8 @@ public class Laboratory : MonoBehaviour {
         gs.alignment = TextAnchor.MiddleCenter; //centering
 		if(upFlag == true)
 		{
-			if(GUI.Button(new Rect(Screen.width / 2 - 105,Screen.height * 3 / 4 - 105,210,210), OkTexture,gs) || Input.GetKeyDown(KeyCode.JoystickButton1)		//ボタンを追加
-			    || Input.GetKeyDown("space")){
+			if(GUI.Button(new Rect(Screen.width / 2 - 105,Screen.height * 3 / 4 - 105,210,210), OkTexture,gs) || ClassTool.KeyDown(KeyCode.JoystickButton1)		//ボタンを追加
+			    || ClassTool.KeyDown(KeyCode.Space)){
 				ClassTool.ButtonVisible = true;
 				reviewObj.NextMessage();
 				reviewObj = null;
@@ -124,8 +125,8 @@ public class Laboratory : MonoBehaviour {
 				return;
 			}
 			
-			if(GUI.Button(new Rect(Screen.width / 2 - 105+200,Screen.height * 3 / 4 - 105,210,210), CancelTexture,gs) || Input.GetKeyDown(KeyCode.JoystickButton0)		//ボタンを追加
-			    || Input.GetKeyDown("space")){
+			if(GUI.Button(new Rect(Screen.width / 2 - 105+200,Screen.height * 3 / 4 - 105,210,210), CancelTexture,gs) || ClassTool.KeyDown(KeyCode.JoystickButton0)		//ボタンを追加
+			    || ClassTool.KeyDown(KeyCode.Space)){
 				ClassTool.ButtonVisible = true;
 				reviewObj.NextMessage();
 				reviewObj = null;
@@ -134,19 +135,21 @@ public class Laboratory : MonoBehaviour {
 			}
 		}else if(reviewObj != null)
 		{
-			if(GUI.Button(new Rect(Screen.width / 2 - 105,Screen.height * 3 / 4 - 105,210,210), OkTexture,gs) || Input.GetKeyDown(KeyCode.JoystickButton1)		//ボタンを追加
-			    || Input.GetKeyDown("space")){
+			if(GUI.Button(new Rect(Screen.width / 2 - 105,Screen.height * 3 / 4 - 105,210,210), OkTexture,gs) || ClassTool.KeyDown(KeyCode.JoystickButton1)		//ボタンを追加
+			    || ClassTool.KeyDown(KeyCode.Space)){
 				Application.OpenURL("https://play.google.com/store/apps/details?id=example.game");
 				ClassTool.ButtonVisible = true;
 				reviewObj.NextMessage();
 				reviewObj = null;
+				return;
 			}
 			
-			if(GUI.Button(new Rect(Screen.width / 2 - 105+200,Screen.height * 3 / 4 - 105,210,210), CancelTexture,gs) || Input.GetKeyDown(KeyCode.JoystickButton0)		//ボタンを追加
-			    || Input.GetKeyDown("space")){
+			if(GUI.Button(new Rect(Screen.width / 2 - 105+200,Screen.height * 3 / 4 - 105,210,210), CancelTexture,gs) || ClassTool.KeyDown(KeyCode.JoystickButton0)		//ボタンを追加
+			    || ClassTool.KeyDown(KeyCode.Space)){
 				ClassTool.ButtonVisible = true;
 				reviewObj.NextMessage();
 				reviewObj = null;
+				return;
 			}
 		}
 		
@@ -162,7 +165,7 @@ public class Laboratory : MonoBehaviour {
 		}
 		
 		if(ClassTool.Button(Screen.width * 1 / 4 - 55,Screen.height * 3 / 4 - 55,110,110, pt,KeyCode.JoystickButton2) 
-		   || Input.GetKeyDown("space")){
+		   || ClassTool.KeyDown(KeyCode.Space)){
 			//採掘場をアップ
 			if(goldNow >= Mathf.Pow(2,GlobalParam.GetInstance().kasan)*10)
 			{

@@ -23,7 +23,7 @@ public class MessageDialog : MonoBehaviour
 
         // Prepare grouping
         GUI.Box(new Rect(w / 5, h / 3, w * 3/5, h / 3), message);
-        if (GUI.Button(new Rect(w * 2 / 5, h / 2, w / 5, h / 10), "OK") || Input.GetKeyDown(KeyCode.JoystickButton1))
+        if (GUI.Button(new Rect(w * 2 / 5, h / 2, w / 5, h / 10), "OK") || ClassTool.KeyDown(KeyCode.JoystickButton1))
         {
             Destroy(this);
             // Raised after Destroy is requested; Destroy takes effect at frame end, so the handler

@@ -53,7 +53,7 @@ public class NotificationObject<T> : IDisposable where T : System.IComparable {
 		set {
 			// Listeners run only when the new value compares unequal. Setting an int to 5 twice
 			// notifies once.
-			if ( data.CompareTo( value ) != 0 ) {
+			if ( System.Collections.Generic.Comparer<T>.Default.Compare( data, value ) != 0 ) {
 				this.data = value;
 				this.Notice();
 			}

@@ -1931,14 +1931,14 @@ public class ball : MonoBehaviour {
 				case DefAction.Guard:
 					Instantiate(defMessage1,transform.position,
 				            Quaternion.AngleAxis(m.mainCamera.transform.eulerAngles.z,Vector3.forward));
-					// Guard scales damage by 100/bougyoRitu. With bougyoRitu 30, a 9-damage hit
-					// becomes 30.
-					Damege(null,-(int)(d.damege*100/bougyoRitu));
+					// Guard scales damage by bougyoRitu/100. With bougyoRitu 30, a 10-damage hit
+					// becomes 3.
+					Damege(null,-(int)(d.damege*bougyoRitu/100));
 					tmp=(damegeView)
 						(Instantiate(damegeViewPrefab,transform.position,
 					                 Quaternion.AngleAxis(m.mainCamera.transform.eulerAngles.z,Vector3.forward)));
 					Destroy(tmp.gameObject,3);
-					damegePlus+=(int)(d.damege*100/bougyoRitu);
+					damegePlus+=(int)(d.damege*bougyoRitu/100);
 					tmp.SetDamage(damegePlus);
 
 					ClassTool.Se(6);

@@ -14,7 +14,7 @@ public class bar : MonoBehaviour {
 	
 	// Update is called once per frame
 	private void Update () {
-        // Called every frame, so the tween is restarted each frame rather than started once.
+        // Called every frame; iTween drops a MoveTo equal to the running one, so the slide runs once.
         iTween.MoveTo(this.gameObject, iTween.Hash("x", 10, "time", 2.1f, "easetype", iTween.EaseType.easeInBack));
 	}
     IEnumerator WaitAndOver()

@@ -8,6 +8,7 @@ public class claster : commonShot {
     private int count;
     // Use this for initialization
     void Start () {
+        base.Start();
         rigidbody2D.AddForce(acc);    
     }
     void FixedUpdate () {

@@ -120,7 +120,7 @@ public class clear : MonoBehaviour {
                     (Screen.height * 3 / 4)-105,
                     210, 
                     210,
-                    PushTexture,KeyCode.Mouse0) || Input.GetKeyDown("space"))
+                    PushTexture,KeyCode.Mouse0) || ClassTool.KeyDown(KeyCode.Space))
         {
             // Space or the left button goes straight to the next stage; the right button goes to
             // the stage menu.

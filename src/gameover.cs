@@ -34,7 +34,7 @@ public class gameover : MonoBehaviour {
 	void Update () {
         if (Input.GetKeyDown("escape"))
         {
-            SoundManager.Instance.PlaySE(4);
+            ClassTool.Se(4);
             ClassTool.LoadLevel("menu");
         }
         
@@ -62,7 +62,7 @@ public class gameover : MonoBehaviour {
                         (Screen.height * 3 / 4)-105,
                         210, 
                         210,
-                        PushTexture,KeyCode.Mouse0) || Input.GetKeyDown("space"))
+                        PushTexture,KeyCode.Mouse0) || ClassTool.KeyDown(KeyCode.Space))
             {
                 ClassTool.LoadLevel("menu");
                 ClassTool.ButtonEffect((Screen.width / 2), (Screen.height * 3 / 4));

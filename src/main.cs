@@ -522,12 +522,12 @@ public class main : MonoBehaviour
                 rightKey = true;
                 ClassTool.ButtonEffect(Screen.width * 3 / 4, Screen.height * 3 / 4);
             }
-            if (ClassTool.Button(Screen.width / 2 - 100 - 5, Screen.height * 3 / 4 - 100 - 5, 210f, 210f, StartTexture) || Input.GetKeyDown(KeyCode.JoystickButton1) || Input.GetKeyDown("space"))
+            if (ClassTool.Button(Screen.width / 2 - 100 - 5, Screen.height * 3 / 4 - 100 - 5, 210f, 210f, StartTexture) || ClassTool.KeyDown(KeyCode.JoystickButton1) || ClassTool.KeyDown(KeyCode.Space))
             {
                 ClassTool.ButtonEffect(Screen.width / 2, Screen.height * 3 / 4);
                 StartButton();
             }
-            if (ClassTool.Button(Screen.width - 110, Screen.height - 110, 110f, 110f, ResumeTexture) || Input.GetKeyDown(KeyCode.JoystickButton0))
+            if (ClassTool.Button(Screen.width - 110, Screen.height - 110, 110f, 110f, ResumeTexture) || ClassTool.KeyDown(KeyCode.JoystickButton0))
             {
                 ClassTool.LoadLevel("Menu");
                 ClassTool.ButtonEffect(Screen.width, Screen.height);
@@ -536,7 +536,7 @@ public class main : MonoBehaviour
         //ポーズ画面
         if (ispause)
         {
-            if (ClassTool.Button(Screen.width / 2 - 100, Screen.height * 3 / 4 - 100, 210f, 210f, MenuTexture) || Input.GetKeyDown(KeyCode.JoystickButton1) || Input.GetKeyDown("space"))
+            if (ClassTool.Button(Screen.width / 2 - 100, Screen.height * 3 / 4 - 100, 210f, 210f, MenuTexture) || ClassTool.KeyDown(KeyCode.JoystickButton1) || ClassTool.KeyDown(KeyCode.Space))
             {
                 // Time scale is restored before leaving, since the clear sequence may have slowed
                 // it to 0.3.
@@ -545,7 +545,7 @@ public class main : MonoBehaviour
                 GlobalParam.GetInstance().stageSelectFlag = true;
                 ClassTool.LoadLevel("Menu");
             }
-            if (ClassTool.Button(Screen.width * 3 / 4 - 50, Screen.height * 3 / 4 - 50, 110f, 110f, ResumeTexture) || Input.GetKeyDown(KeyCode.JoystickButton0))
+            if (ClassTool.Button(Screen.width * 3 / 4 - 50, Screen.height * 3 / 4 - 50, 110f, 110f, ResumeTexture) || ClassTool.KeyDown(KeyCode.JoystickButton0))
             {
                 ispause = false;
             }
@@ -604,7 +604,10 @@ public class main : MonoBehaviour
         }
         int num = GlobalParam.GetInstance().option[GlobalParam.GetInstance().cha];
 
-        ball1.optionData = commonData.GetInstance().optionData[num];
+        if (commonData.GetInstance() != null)
+        {
+            ball1.optionData = commonData.GetInstance().optionData[num];
+        }
 
         //ステージの特殊機能
         stageLR lr = stage.GetComponent<stageLR>();
@@ -616,7 +619,7 @@ public class main : MonoBehaviour
         {
             SoundManager.Instance.PlayBGM(lr.bgm);
         }
-        if (lr != null && lr.wingman)
+        if (lr != null && lr.wingman && commonData.GetInstance() != null)
         {
             maxTrun += 1;//カーペンターマン用
             GameObject w = (GameObject)Instantiate(commonData.GetInstance().plBalls[GlobalParam.GetInstance().wingman], new Vector3(-2.3f, -3.6f, 0), Quaternion.identity);
@@ -840,7 +843,7 @@ public class main : MonoBehaviour
                     {
                         GlobalParam.GetInstance().scoreLock[0] = 1;
                         GlobalParam.GetInstance().scoreUnlock = 9000;
-                        GlobalParam.GetInstance().date = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                        GlobalParam.GetInstance().date = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                         GlobalParam.GetInstance().maxScore += GlobalParam.GetInstance().scoreUnlock;
                     }
                     break;
@@ -856,7 +859,7 @@ public class main : MonoBehaviour
                     {
                         GlobalParam.GetInstance().scoreLock[1] = 1;
                         GlobalParam.GetInstance().scoreUnlock = 90000;
-                        GlobalParam.GetInstance().date = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                        GlobalParam.GetInstance().date = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                         GlobalParam.GetInstance().maxScore += GlobalParam.GetInstance().scoreUnlock;
                     }
                     break;
@@ -865,7 +868,7 @@ public class main : MonoBehaviour
                     {
                         GlobalParam.GetInstance().scoreLock[2] = 1;
                         GlobalParam.GetInstance().scoreUnlock = 900000;
-                        GlobalParam.GetInstance().date = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                        GlobalParam.GetInstance().date = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                         GlobalParam.GetInstance().maxScore += GlobalParam.GetInstance().scoreUnlock;
                     }
                     break;

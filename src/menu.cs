@@ -350,7 +350,7 @@ public class menu : MonoBehaviour {
 					}
 					//決定
 					if( ClassTool.Button( Screen.width /2-50-55, Screen.height*3/4-50-55,210,210, OkTexture,KeyCode.JoystickButton1 )
-					   ||Input.GetKeyDown("space") ) {
+					   ||ClassTool.KeyDown(KeyCode.Space) ) {
 						selectAnm=0.5f;
 						iTween.ScaleTo(GameObject.Find("sprite"+stage), iTween.Hash("x", 2, "y", 2,  "time", 0.1f));
 						GlobalParam.GetInstance().wingFlag=IsWingman;
@@ -390,7 +390,7 @@ public class menu : MonoBehaviour {
 				}
 				//決定
 				if(GlobalParam.GetInstance().fullVersion==128||stage<5) {
-					if( ClassTool.Button( Screen.width /2-50-55, Screen.height*3/4-50-55,210,210, StartTexture,KeyCode.JoystickButton1 ) ||Input.GetKeyDown("space")) {
+					if( ClassTool.Button( Screen.width /2-50-55, Screen.height*3/4-50-55,210,210, StartTexture,KeyCode.JoystickButton1 ) ||ClassTool.KeyDown(KeyCode.Space)) {
 						selectAnm=0.5f;
 						iTween.ScaleTo(GameObject.Find("sprite"+stage), iTween.Hash("x", 2, "y", 2,  "time", 0.1f));
 						GlobalParam.GetInstance().wingFlag=IsWingman;
@@ -401,7 +401,7 @@ public class menu : MonoBehaviour {
 					}
 				}else{//ステージ解放画面へ移行
 					if( ClassTool.Button( Screen.width /2-50-55, Screen.height*3/4-50-55,210,210, UnlockTexture )
-					|| Input.GetKeyDown(KeyCode.JoystickButton1)) {
+					|| ClassTool.KeyDown(KeyCode.JoystickButton1)) {
 						ClassTool.LoadLevel("InAppPurchaseSample2_Store");
 						ClassTool.ButtonEffect(Screen.width /2,Screen.height*3/4);
 					}
@@ -410,7 +410,7 @@ public class menu : MonoBehaviour {
 		}
 		//Back
 		if( ClassTool.Button( Screen.width -110, Screen.height - 110,110,110, BackTexture,KeyCode.JoystickButton0)
-		   ||Input.GetKeyDown("escape") ) {
+		   ||ClassTool.KeyDown(KeyCode.Escape) ) {
 			switch(IsCode){
 			case 0:
 				ClassTool.LoadLevel("Laboratory");

@@ -79,6 +79,11 @@ public class messageBox : MonoBehaviour
 	void Update () {
 		if(m!=null&&m.isMenu()){
 			//非表示
+			GetComponent<Renderer>().enabled=false;
+			for(int i = 0; i < transform.childCount; i ++){
+				Transform tform = transform.GetChild(i);
+				tform.gameObject.GetComponent<Renderer>().enabled=false;
+			}
 			ClassTool.MessageFlag =false;
 			return;
 		}

@@ -173,15 +173,14 @@ public class optionSelect : MonoBehaviour {
 		// The confirm button appears only for unlocked options. Locked ones can only be viewed or
 		// backed out of.
 		if(GlobalParam.GetInstance().optionUnlock[stage] >= 1){
-			if (ClassTool.Button(Screen.width/2 - 105,Screen.height*3/4 - 105,210,210,StartTexture) || Input.GetKeyDown(KeyCode.JoystickButton1)||Input.GetKeyDown(KeyCode.Space)) {
+			if (ClassTool.Button(Screen.width/2 - 105,Screen.height*3/4 - 105,210,210,StartTexture) || ClassTool.KeyDown(KeyCode.JoystickButton1)||ClassTool.KeyDown(KeyCode.Space)) {
 				selectAnm = 0.5f;
 				iTween.ScaleTo(GameObject.Find("sprite"+stage),iTween.Hash("x",2,"y",2,"time",0.1f));
 
-				ball balldata = commonData.GetInstance().plBalls[GlobalParam.GetInstance().cha].GetComponent<ball>();
+				ball balldata = commonData.GetInstance().plBalls[GlobalParam.GetInstance().wingFlag ? GlobalParam.GetInstance().wingman : GlobalParam.GetInstance().cha].GetComponent<ball>();
 				balldata.optionData = commonData.GetInstance().optionData[stage];
 
-				// wingFlag sends the choice to the wingman's slot. The ball updated above is
-				// always the cha entry.
+				// wingFlag sends the choice to the wingman's slot, as for the ball updated above.
 				if(GlobalParam.GetInstance().wingFlag){
 					GlobalParam.GetInstance().option[GlobalParam.GetInstance().wingman] = stage;
 				}else{
@@ -194,7 +193,7 @@ public class optionSelect : MonoBehaviour {
 			}
 		}
 		
-		if (ClassTool.Button(Screen.width - 110,Screen.height - 110,110,110,BackTexture) || Input.GetKeyDown(KeyCode.JoystickButton0)) {
+		if (ClassTool.Button(Screen.width - 110,Screen.height - 110,110,110,BackTexture) || ClassTool.KeyDown(KeyCode.JoystickButton0)) {
 			ClassTool.LoadLevel("menu");
 			ClassTool.ButtonEffect(Screen.width,Screen.height);
 		}

@@ -56,8 +56,8 @@ public class titol : MonoBehaviour {
 			GUIStyle textStyle = new GUIStyle ();
 			textStyle.alignment = TextAnchor.MiddleCenter;           // テキスト表示位置を中央基準
 
-			// Each button also fires from its joystick key through the direct GetKeyDown check.
-			if (ClassTool.Button(Screen.width/4 - 55,Screen.height*3/4 - 55,110,110,BuyTexture,KeyCode.JoystickButton2) || Input.GetKeyDown(KeyCode.JoystickButton2)) {
+			// Each button also fires from its joystick key through the direct KeyDown check.
+			if (ClassTool.Button(Screen.width/4 - 55,Screen.height*3/4 - 55,110,110,BuyTexture,KeyCode.JoystickButton2) || ClassTool.KeyDown(KeyCode.JoystickButton2)) {
 				SoundManager.Instance.PlaySE(5);
 				// Fades to black over 0.5 seconds and loads the store scene only in the completion
 				// callback.
@@ -65,12 +65,12 @@ public class titol : MonoBehaviour {
 					Application.LoadLevel("InAppPurchaseSample2_Store" );
 				});
 			}
-			if (ClassTool.Button(Screen.width/2 - 105,Screen.height*3/4 - 105,210,210,PushTexture,KeyCode.JoystickButton1) || Input.GetKeyDown(KeyCode.Space)) {
+			if (ClassTool.Button(Screen.width/2 - 105,Screen.height*3/4 - 105,210,210,PushTexture,KeyCode.JoystickButton1) || ClassTool.KeyDown(KeyCode.Space)) {
 				ClassTool.LoadLevel("Laboratory");
 				ClassTool.ButtonEffect(Screen.width/2,Screen.height*3/4);
 			}
 			
-			if (ClassTool.Button(Screen.width/2 + Screen.width/4 - 55,Screen.height*3/4 - 55,110,110,WebTexture,KeyCode.JoystickButton3) || Input.GetKeyDown(KeyCode.JoystickButton3)) {
+			if (ClassTool.Button(Screen.width/2 + Screen.width/4 - 55,Screen.height*3/4 - 55,110,110,WebTexture,KeyCode.JoystickButton3) || ClassTool.KeyDown(KeyCode.JoystickButton3)) {
 				SoundManager.Instance.PlaySE(5);
 				Application.OpenURL ("http://www.sample-games.example/psp.html");
 			}

@@ -109,6 +109,23 @@ public class BattleTests
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Opened on its own, with no commonData from the hangar: the dummy aircraft sorties with no option.
+	[Fact]
+	public void WithoutTheHangarsDataStartSpawnsTheDummyAircraft()
+	{
+		ball dummy = Begin();
+		GameObject stage = World.Stage(1);
+		World.Enemy(stage, "f1", 1, new Vector3(0, 3, 0));
+		stage.AddComponent<stageLR>().wingman = true;
+		GlobalParam.GetInstance().Load();
+		GlobalParam.GetInstance().stageSelectFlag = true;
+		World.Open("main", () => { m = World.Battle(); m.dammyPrefab = dummy.gameObject; });
+		World.Tap(KeyCode.Space);
+		Assert.Equal(new[] { "f0(Clone)", "f1" }, Array.ConvertAll(m.AllBalls, b => b.gameObject.name));
+		Assert.Null(m.mainBall.optionData);
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Fact]
 	public void StageSelectStepsAndWrapsAndShowsTheClearedMark()
 	{

@@ -114,7 +114,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void GuardCosts300AndItsHitsScaleBy100OverBougyoRituWhileOthersHitTripleFromBehind()
+	public void GuardCosts300AndCutsItsHitsToBougyoRituPercentWhileOthersHitTripleFromBehind()
 	{
 		ball f0 = Begin();
 		f0.maxLife = 100;
@@ -127,18 +127,18 @@ public class CombatTests
 		Assert.Contains("se6 1", Engine.Played);
 		Push("def2");
 		Assert.Equal("700", Text("Score"));
-		// A guard-type hit: (7 - armour 1) x 100 / 30 = 20.
-		Hit(p, 7, 180, DefAction.Guard);
-		Assert.Equal("80", Text("lifeView"));
+		// A guard-type hit: (11 - armour 1) x 30 / 100 = 3.
+		Hit(p, 11, 180, DefAction.Guard);
+		Assert.Equal("97", Text("lifeView"));
 		damegeView popup = (damegeView)UnityEngine.Object.FindObjectOfType(typeof(damegeView));
-		Assert.Equal("20", popup.GetComponent<TextMesh>().text);
+		Assert.Equal("3", popup.GetComponent<TextMesh>().text);
 		// Another type against the guard: from behind 3x (2 x 3 = 6), from the front 2, armour floors at 0.
 		Hit(p, 3, 0);
-		Assert.Equal("74", Text("lifeView"));
+		Assert.Equal("91", Text("lifeView"));
 		Hit(p, 3, 180);
-		Assert.Equal("72", Text("lifeView"));
+		Assert.Equal("89", Text("lifeView"));
 		Hit(p, 0, 0);
-		Assert.Equal("72", Text("lifeView"));
+		Assert.Equal("89", Text("lifeView"));
 		// The damage number flattens and goes within 0.9 s.
 		Engine.Run(0.5f);
 		Assert.True(popup.transform.localScale.y < 1);

@@ -56,11 +56,13 @@ public class GatyaTests
 		Assert.Equal("To match the funds will be developed", Close());
 		Assert.Equal("After the investment, to determine", Close());
 		Assert.Null(World.OpenBox());
-		Stake(0);
+		// By key: each press counts once, however many GUI events the frame has.
+		World.Tap(KeyCode.JoystickButton2);
 		Assert.Equal("10GOLD", stake0.text);
 		Assert.Equal("88GOLD", total.text);
 		Assert.Single(GameObject.FindGameObjectsWithTag("bet"));
-		Confirm();
+		World.Tap(KeyCode.Space);
+		Assert.Null(World.OpenBox());
 		Assert.Empty(GameObject.FindGameObjectsWithTag("bet"));
 		Engine.Run(1.2f);
 		Assert.Equal("f1", info.text);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +16,7 @@ public class LaboratoryTests
 		PlayerPrefs.SetInt("score", score);
 		PlayerPrefs.SetInt("kasan", kasan);
 		PlayerPrefs.SetInt("maxScore", 2000);
-		PlayerPrefs.SetString("date", DateTime.Now.AddSeconds(-secondsAgo).ToString("MM/dd/yyyy HH:mm:ss"));
+		PlayerPrefs.SetString("date", DateTime.Now.AddSeconds(-secondsAgo).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
 		World.Open("Laboratory", () => {
 			World.Cameras();
 			World.Obj("sprite0", typeof(SpriteRenderer));
@@ -49,6 +50,9 @@ public class LaboratoryTests
 	[Fact]
 	public void IncomeGrowsWithProductivityCancelKeepsItAndDevelopBanksIt()
 	{
+		// On a device that writes dates day first, the saved time still reads as written.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Laboratory(50, 3, 100);
 		Assert.InRange(Gold(), 350, 353);
 		World.Click(240, 408);
@@ -63,6 +67,7 @@ public class LaboratoryTests
 		Assert.Equal(3, PlayerPrefs.GetInt("kasan"));
 		Assert.InRange(PlayerPrefs.GetInt("score"), 350, 353);
 		Assert.Empty(Engine.Errors);
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]

@@ -70,6 +70,9 @@ public class OptionSelectTests
 		Hangar.Load("menu");
 		Assert.Equal(2, PlayerPrefs.GetInt("option2"));
 		Assert.Equal(0, PlayerPrefs.GetInt("option1"));
+		GameObject[] aircraft = commonData.GetInstance().plBalls;
+		Assert.Equal("Kasoku", aircraft[2].GetComponent<ball>().optionData.name);
+		Assert.Null(aircraft[1].GetComponent<ball>().optionData);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -63,6 +63,9 @@ public class SharedRulesTests
 		n.Value = 7;
 		Assert.Equal(2, heard.Count);
 		Assert.Equal(7, n.Value);
+		NotificationObject<string> text = new NotificationObject<string>();
+		text.Value = "a";
+		Assert.Equal("a", text.Value);
 	}
 
 	[Fact]

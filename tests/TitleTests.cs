@@ -53,7 +53,8 @@ public class TitleTests
 		Assert.True(Engine.QuitCalled);
 		World.Click(720, 408);
 		Assert.Equal("http://www.sample-games.example/psp.html", Engine.OpenedUrl);
-		World.Click(240, 408);
+		// OnGUI runs for each GUI event of the frame; the key still buys once.
+		World.Tap(KeyCode.JoystickButton2);
 		Assert.NotNull(GameObject.Find("CameraFade"));
 		Engine.Run(0.9f);
 		Assert.Equal("Titol", Application.loadedLevelName);

@@ -106,7 +106,7 @@ namespace UnityEngine
 		// Text typed into the next frame's text field.
 		public static void Type(string text) { GUI.typed = text; }
 
-		// ---- one frame: Start, FixedUpdate and physics, Update, coroutines, OnGUI, then the end of frame ----
+		// ---- one frame: Start, FixedUpdate and physics, Update, coroutines, OnGUI for Layout and Repaint, then the end of frame ----
 
 		public static void Frame()
 		{
@@ -127,10 +127,14 @@ namespace UnityEngine
 			foreach (Coroutine c in routines.ToArray())
 				if (!Running(c.owner)) routines.Remove(c);
 				else if (Time.frameCount >= c.resumeFrame && Time.time + 1e-5f >= c.resumeAt) Advance(c);
-			GUI.enabled = true;
-			GUI.color = Color.white;
-			GUI.origins.Clear();
-			Each("OnGUI");
+			foreach (EventType pass in new[] { EventType.Layout, EventType.Repaint })
+			{
+				Event.current.type = pass;
+				GUI.enabled = true;
+				GUI.color = Color.white;
+				GUI.origins.Clear();
+				Each("OnGUI");
+			}
 			foreach (KeyValuePair<Object, float> d in doomed.ToArray())
 				if (d.Value <= Time.time + 1e-5f) { doomed.Remove(d); Remove(d.Key); }
 			if (pendingLevel != null)

@@ -124,6 +124,14 @@ namespace UnityEngine
 
 	public class GUISkin : Object { }
 
+	// The GUI event that OnGUI is handling: the engine calls OnGUI once for each event of a frame.
+	public enum EventType { Layout, Repaint }
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type;
+	}
+
 	// Immediate-mode GUI: a click lands on the first enabled control that holds it, inside the groups
 	// and scroll views open around it; typed text goes to the first text field.
 	public static class GUI
