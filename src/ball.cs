@@ -2330,7 +2330,8 @@ public class ball : MonoBehaviour {
 			Lost();
 			m.InitBall(true);
 			m.maxTrun--;
-			m.Trun--;
+			// The turns from this unit's on move down one; the player's turn stays.
+			if(m.Trun>=No){m.Trun--;}
 		}
 	}
 

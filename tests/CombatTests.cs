@@ -384,9 +384,8 @@ public class CombatTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The wingman's end removes it and keeps the turn order.
-	[Fact]
-	public void AWingmansEndOnTheEnemyTurnLeavesThePlayerAndTheEnemyTheirTurns()
+	// Stage 1 with the wingman f1 and the foe f2, at the player's first turn.
+	static void WingmanSortie()
 	{
 		Begin();
 		Plane("f1");
@@ -395,6 +394,13 @@ public class CombatTests
 		Foe(stage, "f2", 0, 5);
 		Sortie(1, g => g.wingman = 1);
 		Ready();
+	}
+
+	// The wingman's end removes it and keeps the turn order.
+	[Fact]
+	public void AWingmansEndOnTheEnemyTurnLeavesThePlayerAndTheEnemyTheirTurns()
+	{
+		WingmanSortie();
 		Push("trunEnd");
 		Engine.Run(1.1f);
 		Push("trunEnd");
@@ -408,6 +414,20 @@ public class CombatTests
 		Engine.Frame();
 		Assert.Equal("997", Text("Score"));
 		Assert.Equal("main", Application.loadedLevelName);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// A hit on the player's turn (a blast of the player's own shot reaches the wingman too).
+	[Fact]
+	public void AWingmansEndOnThePlayersTurnLeavesThePlayerItsTurn()
+	{
+		WingmanSortie();
+		Hit(m.AllBalls[1], 100);
+		Engine.Frame();
+		Assert.Equal(0, m.Trun);
+		Engine.Press(KeyCode.UpArrow);
+		Engine.Frame();
+		Assert.Equal("997", Text("Score"));
 		Assert.Empty(Engine.Errors);
 	}
 }
