@@ -679,7 +679,7 @@ public class ball : MonoBehaviour {
 							if(bData.Type==0)
 							{
 								if(ClassTool.CheckLook(transform.eulerAngles.z,
-									                       this.transform.position,bData.transform.position,lookRange*0.017453292f))
+									                       this.transform.position,bData.transform.position,lookRange*Mathf.Deg2Rad))
 								{								
 									int count=
 										Physics2D.LinecastNonAlloc((Vector2)this.transform.position, (Vector2)bData.transform.position,rh);
@@ -735,7 +735,7 @@ public class ball : MonoBehaviour {
 							Physics2D.LinecastNonAlloc((Vector2)this.transform.position, (Vector2)bData.transform.position,rh);
 						bData.tmpLookFlag=true;
 						if(!ClassTool.CheckLook(transform.eulerAngles.z,
-						                        this.transform.position,bData.transform.position,lookRange*0.017453292f))
+						                        this.transform.position,bData.transform.position,lookRange*Mathf.Deg2Rad))
 						{						
 
 							bData.tmpLookFlag=false;
@@ -1727,7 +1727,7 @@ public class ball : MonoBehaviour {
 	void KasokuUpdate()
 	{
 		fireObj.transform.eulerAngles=
-			new Vector3(0,0,ClassTool.GetArrow(rigidbody2D.velocity,Vector2.zero)*180/3.1415927f-90);
+			new Vector3(0,0,ClassTool.GetArrow(rigidbody2D.velocity,Vector2.zero)*180/Mathf.PI-90);
 		acc+=
 			ClassTool.AddArrow(transform.eulerAngles.z,1920-KasokuCount/2);
 		fireObj.transform.position=transform.position;			
@@ -1795,7 +1795,7 @@ public class ball : MonoBehaviour {
 				                                         transform.position+lenV,
 				                                         Quaternion.identity);
 				arrow.transform.eulerAngles=
-					new Vector3(0,0,ClassTool.GetArrow(new Vector2(lenV.x,lenV.y),Vector2.zero)*57.29578f);
+					new Vector3(0,0,ClassTool.GetArrow(new Vector2(lenV.x,lenV.y),Vector2.zero)*Mathf.Rad2Deg);
 			}
 		}
 	}
@@ -2063,7 +2063,7 @@ public class ball : MonoBehaviour {
 		hitTime=2.1f;
 
 		// An idle enemy that gets hit turns toward AllBalls[0].
-		if((int)enemyAction==0){
+		if(enemyAction==EnemyAction.Stop){
 			tgtBall=m.AllBalls[0];
 			enemyAction=EnemyAction.Find;
 		}

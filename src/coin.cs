@@ -24,7 +24,7 @@ public class coin : MonoBehaviour {
 	void Update () {
         // r cycles from 0 to pi, about every 0.79 s at 4 per second.
         r += 4f * Time.deltaTime;
-        if(r>3.1415927f){
+        if(r>Mathf.PI){
             r=0f;
         }
 	}

@@ -307,8 +307,8 @@ public class main : MonoBehaviour
                 }
                 line.renderer.enabled = false;
 
-                // cameraRot is kept in radians; 57.29578 converts it to degrees for eulerAngles.
-                mainCamera.transform.eulerAngles = new Vector3(0f, 0f, cameraRot * 57.29578f);
+                // cameraRot is kept in radians and converted to degrees for eulerAngles.
+                mainCamera.transform.eulerAngles = new Vector3(0f, 0f, cameraRot * Mathf.Rad2Deg);
                 // The view target is pushed ahead of the main ball along its facing by scoop
                 // units, so the camera leads where the ball points.
                 Vector2 vec = ClassTool.AddArrow(mainBall.transform.eulerAngles.z, scoop);
@@ -354,9 +354,9 @@ public class main : MonoBehaviour
                                 {
                                     //カメラの角度変更
                                     flag = true;
-                                    // 0.017453292 converts degrees to radians so it matches
+                                    // The angle is taken in radians so it matches
                                     // cameraRot.
-                                    cameraRot += ClassTool.Sabun(cameraRot, ba.transform.eulerAngles.z * 0.017453292f) * 2 * Time.deltaTime;
+                                    cameraRot += ClassTool.Sabun(cameraRot, ba.transform.eulerAngles.z * Mathf.Deg2Rad) * 2 * Time.deltaTime;
                                 }
                                 //ライン表示
                                 lookRet += Time.deltaTime * 100.0f;
@@ -393,7 +393,7 @@ public class main : MonoBehaviour
                 {
                     if (!flag)
                     {
-                        cameraRot += ClassTool.Sabun(cameraRot, mainBall.transform.eulerAngles.z * 0.017453292f) * 2 * Time.deltaTime;
+                        cameraRot += ClassTool.Sabun(cameraRot, mainBall.transform.eulerAngles.z * Mathf.Deg2Rad) * 2 * Time.deltaTime;
                     }
                 }
 
