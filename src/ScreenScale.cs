@@ -13,7 +13,7 @@ public class ScreenScale : MonoBehaviour {
 		// 縮小率を求める
 		// =>
 		// （最大値）は（現在値）に対して何倍あるか
-		var screenScale = (float)maxHeight / (float)Screen.height;
+		var screenScale = (float)maxHeight / Screen.height;
 
 		// 縮小率を 1 以下に設定する
 		if ( screenScale > 1 ) { screenScale = 1.0f; }

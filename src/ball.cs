@@ -1749,7 +1749,7 @@ public class ball : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(1f);
 		commonShot kakuPrefab=
-			(commonShot)Resources.Load<commonShot>("kamikaze");
+			Resources.Load<commonShot>("kamikaze");
 		commonShot go=
 			(commonShot)Instantiate(kakuPrefab,transform.position,Quaternion.identity);
 		go.type=0;
@@ -2030,7 +2030,7 @@ public class ball : MonoBehaviour {
 	IEnumerator WaitForSecondsIgnoreTimeScale (float pauseTime) {
 		float pauseFinishTime = Time.realtimeSinceStartup + pauseTime;
 		while ( Time.realtimeSinceStartup < pauseFinishTime ) {
-			yield return (int)0;
+			yield return 0;
 		}
 	}
 
@@ -2224,7 +2224,7 @@ public class ball : MonoBehaviour {
 		if(collision.gameObject.tag==objectName[0].ToString()
 		   ||collision.gameObject.tag==objectName[1].ToString())
 		{
-			ball b=(ball)collision.gameObject.GetComponent<ball>();
+			ball b=collision.gameObject.GetComponent<ball>();
 			// A player unit captures an enemy by touching it while that enemy is below the
 			// hokakuRitu share of its max life.
 			if(Type==0 && b.life<b.maxLife*b.hokakuRitu && b.Type!=0){

@@ -17,7 +17,7 @@ public class claster : commonShot {
             commonShot tmp = (commonShot)Instantiate(
                     clasterPrefab,transform.position+ClassTool.AddArrow3d(transform.eulerAngles.z,0.1f),Quaternion.identity);
             // Child force is 8 to 15 in size, since the int Random.Range excludes its upper bound.
-            tmp.acc = ClassTool.AddArrow((float)transform.eulerAngles.z+Random.Range(0,360),Random.Range(8,16));
+            tmp.acc = ClassTool.AddArrow(transform.eulerAngles.z+Random.Range(0,360),Random.Range(8,16));
             tmp.type = type;
             tmp.FallTime(Random.Range(0.1f,4f));
             tmp.transform.eulerAngles = transform.eulerAngles;

@@ -129,7 +129,7 @@ public class messageBox : MonoBehaviour
 	//Instantuateで生成
 	private void SetObj(string obj,int x,int y){
 		if(obj==string.Empty){ return;}
-			Vector3 sc = Camera.main.ScreenToWorldPoint(new Vector3((float)(x*Screen.width/853),(float)(y*Screen.height/480),10));
+			Vector3 sc = Camera.main.ScreenToWorldPoint(new Vector3(x*Screen.width/853,y*Screen.height/480,10));
 			oldObj=(GameObject)Instantiate(Resources.Load<GameObject >(obj),sc,Quaternion.identity);
 	}
 }

@@ -10,7 +10,7 @@ public class slash : commonShot {
 		StartCoroutine (WaitAndOver());
 		 Instantiate(slashPrefab, 
 		             transform.position, 
-		             (Quaternion)Quaternion.AngleAxis(90, Vector3.right));
+		             Quaternion.AngleAxis(90, Vector3.right));
 		base.Start ();
 	}
 	
