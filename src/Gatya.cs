@@ -48,11 +48,9 @@ public class Gatya : MonoBehaviour {
 		
 		mbPrefab = Resources.Load<messageBox>("messageBox");
 		
-		var obj = GameObject.Find ("info");
-		tm = obj.GetComponent<TextMesh>();
+		tm = GameObject.Find ("info").GetComponent<TextMesh>();
 		tm.text = "";
-		var obj2 = GameObject.Find ("info2");
-		tm2 = obj2.GetComponent<TextMesh>();
+		tm2 = GameObject.Find ("info2").GetComponent<TextMesh>();
 		if (Application.systemLanguage == SystemLanguage.Japanese){
 			tm2.text = "総資産：" + GlobalParam.GetInstance().score + "億円";
 		}
@@ -79,8 +77,7 @@ public class Gatya : MonoBehaviour {
 			GlobalParam.GetInstance().infoCount = 1;
 		}
 		for (var i = 0; i < 3; i++) {
-			var obj2b = GameObject.Find ("bet" + i);
-			tmBet[i] = obj2b.GetComponent<TextMesh>();
+			tmBet[i] = GameObject.Find ("bet" + i).GetComponent<TextMesh>();
 			tmBet[i].text = "";
 		
 		}
@@ -229,9 +226,7 @@ public class Gatya : MonoBehaviour {
 					// bets {1,0,0} cost 10+1+1 = 12.
 					GlobalParam.GetInstance().score-=ero;
 					// Removes the chip objects spawned by the stake buttons.
-					var obj = GameObject.FindGameObjectsWithTag("bet");
-					
-					foreach(var go in obj) {
+					foreach(var go in GameObject.FindGameObjectsWithTag("bet")) {
 						Destroy(go);
 					}
 					var ero2 = 0;

@@ -32,10 +32,8 @@ public class Laboratory : MonoBehaviour {
 		sp = GameObject.Find("sprite0");
 		sr = sp.GetComponent<SpriteRenderer>();//スプライトを取得
 		sp.SetActive(false);
-		GameObject gameObject = GameObject.Find("infoGold");
-        tm = (TextMesh)gameObject.GetComponent( "TextMesh"); //テキストメッシュを取得し初期化
-         gameObject = GameObject.Find("info2");
-        tm2 = (TextMesh)gameObject.GetComponent( "TextMesh"); //テキストメッシュを取得し初期化
+        tm = (TextMesh)GameObject.Find("infoGold").GetComponent( "TextMesh"); //テキストメッシュを取得し初期化
+        tm2 = (TextMesh)GameObject.Find("info2").GetComponent( "TextMesh"); //テキストメッシュを取得し初期化
 		GlobalParam.GetInstance().Load();
 		mbPrefab = Resources.Load<messageBox>("messageBox");
 		if(SoundManager.Instance != null)

@@ -238,14 +238,10 @@ public class ball : MonoBehaviour {
 			moveFlag.SetBool("moveFlag",false);
 		}
 		
-		GameObject tmp=GameObject.Find("Score");
-		tm=tmp.GetComponent<TextMesh>();
-		tmp=GameObject.Find("lifeView");
-		tmLifeView=tmp.GetComponent<TextMesh>();
-		tmp=GameObject.Find("def1Per");
-		tmDef1Per=tmp.GetComponent<TextMesh>();
-		tmp=GameObject.Find("def2Per");
-		tmDef2Per=tmp.GetComponent<TextMesh>();
+		tm=GameObject.Find("Score").GetComponent<TextMesh>();
+		tmLifeView=GameObject.Find("lifeView").GetComponent<TextMesh>();
+		tmDef1Per=GameObject.Find("def1Per").GetComponent<TextMesh>();
+		tmDef2Per=GameObject.Find("def2Per").GetComponent<TextMesh>();
 		
 		Application.targetFrameRate=30;
 		

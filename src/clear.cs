@@ -42,15 +42,13 @@ public class clear : MonoBehaviour {
             ClassTool.LoadLevel("main");
         }
         
-        GameObject obj = GameObject.Find("Score");
-        TextMesh tm = (TextMesh)obj.GetComponent("TextMesh");
+        TextMesh tm = (TextMesh)GameObject.Find("Score").GetComponent("TextMesh");
         
         // Total assets are shown as score minus the reward still uncounted, so the shown total
         // rises as getGold is counted down.
         tm.text = "総資産:"+(GlobalParam.GetInstance().score-GlobalParam.GetInstance().getGold).ToString("#,0")+System.Environment.NewLine+"報奨金:"+GlobalParam.GetInstance().getGold.ToString("#,0");
         
-        GameObject obj2 = GameObject.Find("HiScore");
-        TextMesh tm2 = (TextMesh)obj2.GetComponent("TextMesh");
+        TextMesh tm2 = (TextMesh)GameObject.Find("HiScore").GetComponent("TextMesh");
         tm2.text = "捕獲数:"+GlobalParam.GetInstance().getCap;
         
         

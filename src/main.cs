@@ -221,38 +221,24 @@ public class main : MonoBehaviour
     {
         mainCamera = GameObject.Find("Main Camera");
         uiCamera = GameObject.Find("Camera");
-        GameObject s1 = GameObject.Find("disp");
-        s1.renderer.enabled = false;
-        GameObject s3 = GameObject.Find("sub");
-        s3.renderer.enabled = false;
-        GameObject s4 = GameObject.Find("pr");
-        s4.renderer.enabled = false;
-        GameObject s5 = GameObject.Find("def1");
-        s5.renderer.enabled = false;
-        GameObject s6 = GameObject.Find("def2");
-        s6.renderer.enabled = false;
-        GameObject s7 = GameObject.Find("autoSw");
-        s7.renderer.enabled = false;
-        GameObject s8 = GameObject.Find("lifeView");
-        s8.renderer.enabled = false;
-        GameObject s9 = GameObject.Find("ap");
-        s9.renderer.enabled = false;
+        GameObject.Find("disp").renderer.enabled = false;
+        GameObject.Find("sub").renderer.enabled = false;
+        GameObject.Find("pr").renderer.enabled = false;
+        GameObject.Find("def1").renderer.enabled = false;
+        GameObject.Find("def2").renderer.enabled = false;
+        GameObject.Find("autoSw").renderer.enabled = false;
+        GameObject.Find("lifeView").renderer.enabled = false;
+        GameObject.Find("ap").renderer.enabled = false;
         line = GetComponent<LineRenderer>();
         line.renderer.enabled = false;
-        GameObject s = GameObject.Find("Score");
-        s.renderer.enabled = false;
-        GameObject s10 = GameObject.Find("trunEnd");
-        s10.renderer.enabled = false;
-        GameObject s11 = GameObject.Find("option");
-        s11.renderer.enabled = false;
-        GameObject s12 = GameObject.Find("def1Per");
-        s12.renderer.enabled = false;
-        GameObject s13 = GameObject.Find("def2Per");
-        s13.renderer.enabled = false;
+        GameObject.Find("Score").renderer.enabled = false;
+        GameObject.Find("trunEnd").renderer.enabled = false;
+        GameObject.Find("option").renderer.enabled = false;
+        GameObject.Find("def1Per").renderer.enabled = false;
+        GameObject.Find("def2Per").renderer.enabled = false;
         life = GameObject.Find("life");
         life.renderer.enabled = false;
-        GameObject sp3 = GameObject.Find("lifeRed");
-        sp3.renderer.enabled = false;
+        GameObject.Find("lifeRed").renderer.enabled = false;
         MessageObj = GameObject.Find("Message");
         StageObj = GameObject.Find("Stage");
         tm = (TextMesh)StageObj.GetComponent("TextMesh");
@@ -602,11 +588,9 @@ public class main : MonoBehaviour
             // The spawn marker is destroyed after use so a later Find cannot pick it up again.
             Destroy(startPoint);
         }
-        int num = GlobalParam.GetInstance().option[GlobalParam.GetInstance().cha];
-
         if (commonData.GetInstance() != null)
         {
-            ball1.optionData = commonData.GetInstance().optionData[num];
+            ball1.optionData = commonData.GetInstance().optionData[GlobalParam.GetInstance().option[GlobalParam.GetInstance().cha]];
         }
 
         //ステージの特殊機能
@@ -627,9 +611,7 @@ public class main : MonoBehaviour
             ball2.tag = "plBall";
             ball2.Type = 0;
             ball2.level = GlobalParam.GetInstance().wingUnlock[GlobalParam.GetInstance().wingman];
-            int num2 = GlobalParam.GetInstance().option[GlobalParam.GetInstance().wingman];
-
-            ball2.optionData = commonData.GetInstance().optionData[num2];
+            ball2.optionData = commonData.GetInstance().optionData[GlobalParam.GetInstance().option[GlobalParam.GetInstance().wingman]];
             GameObject point = GameObject.Find("wingmanPoint");
             if (point != null)
             {
@@ -653,34 +635,21 @@ public class main : MonoBehaviour
         }
 
         Instantiate(this.bar, new Vector3(0, 0, 0), Quaternion.identity);
-        GameObject s1 = GameObject.Find("disp");
-        s1.renderer.enabled = true;
-        GameObject s2 = GameObject.Find("pr");
-        s2.renderer.enabled = true;
-        GameObject s3 = GameObject.Find("sub");
-        s3.renderer.enabled = true;
-        GameObject s4 = GameObject.Find("def1");
-        s4.renderer.enabled = true;
-        GameObject s5 = GameObject.Find("def2");
-        s5.renderer.enabled = true;
-        GameObject s6 = GameObject.Find("lifeView");
-        s6.renderer.enabled = true;
-        GameObject s7 = GameObject.Find("ap");
-        s7.renderer.enabled = true;
-        GameObject s = GameObject.Find("Score");
-        s.renderer.enabled = true;
-        GameObject s8 = GameObject.Find("trunEnd");
-        s8.renderer.enabled = true;
-        GameObject s9 = GameObject.Find("option");
-        s9.renderer.enabled = true;
-        GameObject s10 = GameObject.Find("def1Per");
-        s10.renderer.enabled = true;
-        GameObject s11 = GameObject.Find("def2Per");
-        s11.renderer.enabled = true;
+        GameObject.Find("disp").renderer.enabled = true;
+        GameObject.Find("pr").renderer.enabled = true;
+        GameObject.Find("sub").renderer.enabled = true;
+        GameObject.Find("def1").renderer.enabled = true;
+        GameObject.Find("def2").renderer.enabled = true;
+        GameObject.Find("lifeView").renderer.enabled = true;
+        GameObject.Find("ap").renderer.enabled = true;
+        GameObject.Find("Score").renderer.enabled = true;
+        GameObject.Find("trunEnd").renderer.enabled = true;
+        GameObject.Find("option").renderer.enabled = true;
+        GameObject.Find("def1Per").renderer.enabled = true;
+        GameObject.Find("def2Per").renderer.enabled = true;
         life = GameObject.Find("life");
         life.renderer.enabled = true;
-        GameObject sp3 = GameObject.Find("lifeRed");
-        sp3.renderer.enabled = true;
+        GameObject.Find("lifeRed").renderer.enabled = true;
         // Decrementing and saving before play means quitting mid-stage keeps the lower value; only
         // BallDestroyed restores it.
         GlobalParam.GetInstance().unlock[GlobalParam.GetInstance().cha]--;
@@ -717,8 +686,7 @@ public class main : MonoBehaviour
             Destroy(stage);
         }
         // Prefabs are loaded from Resources by name, e.g. stage 7 loads "stage07".
-        string s = string.Format("stage{0:00}", number);
-        prefab = Resources.Load<GameObject>(s);
+        prefab = Resources.Load<GameObject>(string.Format("stage{0:00}", number));
         stage = (GameObject)Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.identity);
         ballnumber = 0;
         // Enemies are counted on the prefab, not the instance, so the count is ready before the

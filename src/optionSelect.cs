@@ -58,10 +58,8 @@ public class optionSelect : MonoBehaviour {
 			AdMobManager.instance.show();
 		}
 		
-		GameObject moviePlaneObj = GameObject.Find ("info" );
-		tm = moviePlaneObj.GetComponent<TextMesh> ();
-		GameObject moviePlaneObj2 = GameObject.Find ("info2" );
-		tm2 = moviePlaneObj2.GetComponent<TextMesh> ();
+		tm = GameObject.Find ("info" ).GetComponent<TextMesh> ();
+		tm2 = GameObject.Find ("info2" ).GetComponent<TextMesh> ();
 	}
 
 	void FixedUpdate( )

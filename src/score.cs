@@ -15,15 +15,14 @@ public class score : MonoBehaviour {
 	}
 	void OnGUI(){
 		// The scene must contain an object named Score. It is looked up on every OnGUI call.
-		GameObject moviePlaneObj = GameObject.Find("Score" );
-		TextMesh moviePlane = (TextMesh)moviePlaneObj.GetComponent("TextMesh");
+		TextMesh tm = (TextMesh)GameObject.Find("Score" ).GetComponent("TextMesh");
 		
 		// With no "main" object, m stays null and the text is never written.
 		if(m != null ){
 			if(m.isMenu()){
-				moviePlane.text = "Stage:" + m.stagenumber;
+				tm.text = "Stage:" + m.stagenumber;
 			}else{
-				moviePlane.text = scoreText.ToString();
+				tm.text = scoreText.ToString();
 			}
 		}
 	}
