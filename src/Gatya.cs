@@ -145,10 +145,10 @@ public class Gatya : MonoBehaviour {
 				infoCount--;
 			}
 		}
-		int ero;
-		var kc = new KeyCode[3] { KeyCode.JoystickButton2, KeyCode.JoystickButton3, KeyCode.JoystickButton4 };
+		int cost;
+		var keys = new KeyCode[3] { KeyCode.JoystickButton2, KeyCode.JoystickButton3, KeyCode.JoystickButton4 };
 		for (var i = 0; i < 3; i++){
-			if (ClassTool.Button(Screen.width / 5 - 105 + Screen.width / 6 * i, Screen.height * 3 / 4 - 105, 210, 210, GatyaTexture[i], kc[i])){
+			if (ClassTool.Button(Screen.width / 5 - 105 + Screen.width / 6 * i, Screen.height * 3 / 4 - 105, 210, 210, GatyaTexture[i], keys[i])){
 				// Stakes are ignored while a message box is open.
 				if (mb == null || !mb.ViewFlag) {
 					sp.SetActive(false);
@@ -157,13 +157,13 @@ public class Gatya : MonoBehaviour {
 					case 0:
 						// Total cost if this category were raised one level. For example, bets
 						// {1,0,0} and pressing 0 gives 100+1+1 = 102, compared against score.
-						ero = (int)(Mathf.Pow(10f, bet[0] + 1) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
+						cost = (int)(Mathf.Pow(10f, bet[0] + 1) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
 						break;
 					case 1: 
-						ero = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1] + 1) + Mathf.Pow(10f, bet[2]));
+						cost = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1] + 1) + Mathf.Pow(10f, bet[2]));
 						break;
 					default:
-						ero = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2] + 1));
+						cost = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2] + 1));
 						break;
 					}
 					// Level 4 (10^4) is the cap, so 5 is never reached.
@@ -173,7 +173,7 @@ public class Gatya : MonoBehaviour {
 						mb.EnMessage = "The maximum amount" ;
 						ClassTool.ButtonEffect(Screen.width / 5 + Screen.width / 6 * i, Screen.height * 3 / 4, 16);
 					}
-					else if (ero > GlobalParam.GetInstance().score) {
+					else if (cost > GlobalParam.GetInstance().score) {
 						mb = Instantiate(mbPrefab, Vector3.zero, Quaternion.identity) as messageBox;
 						mb.Message = "総資産がたりません";
 						mb.EnMessage = "Do not have enough money" ;
@@ -183,12 +183,12 @@ public class Gatya : MonoBehaviour {
 						bet[i]++;
 						if (Application.systemLanguage == SystemLanguage.Japanese){
 							tmBet[i].text = Mathf.Pow(10f, bet[i]) + "億円";
-							tm2.text = "総資産：" + (GlobalParam.GetInstance().score - ero).ToString("#,0") + "億円";
+							tm2.text = "総資産：" + (GlobalParam.GetInstance().score - cost).ToString("#,0") + "億円";
 
 						}
 						else {
 							tmBet[i].text = Mathf.Pow(10f, bet[i]) + "GOLD";
-							tm2.text = "" + (GlobalParam.GetInstance().score - ero).ToString("#,0") + "GOLD";
+							tm2.text = "" + (GlobalParam.GetInstance().score - cost).ToString("#,0") + "GOLD";
 						}
 						tm.text = "";
 						// Each chip is offset upward by its level, which stacks them visually.
@@ -202,20 +202,20 @@ public class Gatya : MonoBehaviour {
 				}
 			}
 		}
-		// With nothing staked the sum is 1+1+1 = 3. So ero <= 3 means no stake, and the confirm
+		// With nothing staked the sum is 1+1+1 = 3. So cost <= 3 means no stake, and the confirm
 		// button shows PushTexture2.
-		ero = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
-		Texture2D pst;
-		if (ero <= 3) {
-			pst = PushTexture2;
+		cost = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
+		Texture2D confirmTexture;
+		if (cost <= 3) {
+			confirmTexture = PushTexture2;
 		}
 		else {
-			pst = PushTexture;
+			confirmTexture = PushTexture;
 		}
-		if (ClassTool.Button(Screen.width * 3 / 4 - 105, Screen.height * 3 / 4 - 105, 210, 210, pst, KeyCode.JoystickButton1) || ClassTool.KeyDown(KeyCode.Space)){
+		if (ClassTool.Button(Screen.width * 3 / 4 - 105, Screen.height * 3 / 4 - 105, 210, 210, confirmTexture, KeyCode.JoystickButton1) || ClassTool.KeyDown(KeyCode.Space)){
 			if (mb == null || !mb.ViewFlag) {
-				ero = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
-				if (ero <= 3) {
+				cost = (int)(Mathf.Pow(10f, bet[0]) + Mathf.Pow(10f, bet[1]) + Mathf.Pow(10f, bet[2]));
+				if (cost <= 3) {
 					mb = Instantiate(mbPrefab, Vector3.zero, Quaternion.identity) as messageBox;
 					mb.Message = "資金をかけてください";
 					mb.EnMessage = "Please take the money";
@@ -224,54 +224,54 @@ public class Gatya : MonoBehaviour {
 
 					// The deducted cost includes the base 1 per unstaked category. For example,
 					// bets {1,0,0} cost 10+1+1 = 12.
-					GlobalParam.GetInstance().score-=ero;
+					GlobalParam.GetInstance().score-=cost;
 					// Removes the chip objects spawned by the stake buttons.
 					foreach(var go in GameObject.FindGameObjectsWithTag("bet")) {
 						Destroy(go);
 					}
-					var ero2 = 0;
-					var i2 = 0;
+					var draw = 0;
+					var index = 0;
 					foreach (var p in commonData.GetInstance().plBalls) { 
-						ball c1 = p.GetComponent<ball>();
+						ball balldata = p.GetComponent<ball>();
 
 						
 						// Rarity weight 3^(5-Rare). For example, Rare 1 gives 81 and Rare 5 gives
 						// 1.
-						ero2 += (int)Mathf.Pow(3, 5 - c1.Rare);
+						draw += (int)Mathf.Pow(3, 5 - balldata.Rare);
 											 		 // An aircraft whose gatya pattern equals the current
 											 		 // stakes gets 1000 plus 100 per capture count.
-											 		 if (c1.gatya[0] == bet[0]
-										 			    && c1.gatya[1] == bet[1]
-						 			    && c1.gatya[2] == bet[2]) {
-												ero2+=100 * GlobalParam.GetInstance().capture[i2] + 1000;
+											 		 if (balldata.gatya[0] == bet[0]
+										 			    && balldata.gatya[1] == bet[1]
+						 			    && balldata.gatya[2] == bet[2]) {
+												draw+=100 * GlobalParam.GetInstance().capture[index] + 1000;
 										    }
-				 			 i2++;
+				 			 index++;
 					}
 					// Integer Random.Range excludes the upper bound, giving a draw in [0, total).
-					ero2 = Random.Range(0, ero2);
-					i2 = 0;
-					// Must repeat the exact weights and order of the first loop. i2 stops at the
+					draw = Random.Range(0, draw);
+					index = 0;
+					// Must repeat the exact weights and order of the first loop. index stops at the
 					// aircraft whose cumulative weight covers the draw.
 					foreach (var p in commonData.GetInstance().plBalls) { 
-		 			 	ball c1 = p.GetComponent<ball>();
+		 			 	ball balldata = p.GetComponent<ball>();
 					 
-						ero2 -= (int)Mathf.Pow(3, 5 - c1.Rare);
+						draw -= (int)Mathf.Pow(3, 5 - balldata.Rare);
 								
-									if (c1.gatya[0] == bet[0]
-					 		 		    && c1.gatya[1] == bet[1]
-					  		  && c1.gatya[2] == bet[2]) {
-						 			ero2 -= 100 * GlobalParam.GetInstance().capture[i2] + 1000;
+									if (balldata.gatya[0] == bet[0]
+					 		 		    && balldata.gatya[1] == bet[1]
+					  		  && balldata.gatya[2] == bet[2]) {
+						 			draw -= 100 * GlobalParam.GetInstance().capture[index] + 1000;
 					 	  		}
-								if (ero2 < 0) break;
-						i2++;
+								if (draw < 0) break;
+						index++;
 					}
 
 
 		 			Instantiate(explodePrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
-					getBall = i2;
+					getBall = index;
 					StartCoroutine (WaitAndOver ());
 					// Incremented before the coroutine reads it, and saved right away.
-					GlobalParam.GetInstance().unlock[i2]++;
+					GlobalParam.GetInstance().unlock[index]++;
 					GlobalParam.GetInstance().Save();
 					// Stakes reset only after a successful draw. A refused confirm keeps them.
 					for (var i = 0; i < 3; i++) {

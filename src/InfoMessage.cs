@@ -4,7 +4,7 @@ using System.Collections;
 public class InfoMessage : MonoBehaviour {
 	public int no;
 	private GameObject infoText;
-	private bool flag;
+	private bool started;
 	private main m;
 	
 	void Awake()
@@ -21,10 +21,10 @@ public class InfoMessage : MonoBehaviour {
 	}
 	
 	void Update () {
-		if(m.isMenu()==false && flag==false)
+		if(m.isMenu()==false && started==false)
 		{
-			// The flag starts the timed hints only once, the first frame the menu is closed.
-			flag = true;
+			// The timed hints start only once, the first frame the menu is closed.
+			started = true;
 			StartCoroutine (WaitAndOver());
 		}
 		if(m.isMenu()) return;

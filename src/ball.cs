@@ -232,10 +232,10 @@ public class ball : MonoBehaviour {
 
         landingPrefab = Resources.Load<GameObject>("Landing01_1shot");
 		
-		moveFlag=GetComponent<Animator>();
+		moveAnimator=GetComponent<Animator>();
 		
-		if(moveFlag!=null){
-			moveFlag.SetBool("moveFlag",false);
+		if(moveAnimator!=null){
+			moveAnimator.SetBool("moveFlag",false);
 		}
 		
 		tm=GameObject.Find("Score").GetComponent<TextMesh>();
@@ -474,15 +474,15 @@ public class ball : MonoBehaviour {
 		}
 		
 		rot=0;
-		if(moveFlag!=null){
+		if(moveAnimator!=null){
 			if(acc.magnitude>0.1f){
 				if(moveStatus==false){
-					moveFlag.SetBool("moveFlag",true);
+					moveAnimator.SetBool("moveFlag",true);
 				}
 				moveStatus=true; 
 			}else{
 				if(moveStatus==true){
-					moveFlag.SetBool("moveFlag",false);
+					moveAnimator.SetBool("moveFlag",false);
 				}
 				moveStatus=false;
 			}
@@ -2413,7 +2413,7 @@ public class ball : MonoBehaviour {
 	 */
 	public bool tmpLookFlag=true;
 	public bool backFireFlag=false;
-	private Animator moveFlag;
+	private Animator moveAnimator;
 	private bool moveStatus=false;
 	private int attackPattern=-1;
 

@@ -4,12 +4,12 @@ public class lockon : MonoBehaviour {
 
     public ball lockonBall=null;
     public ball parent=null;
-    float aa;
+    float scale;
 
 void Start()
 {
     iTween.ScaleTo(gameObject, iTween.Hash("x", 0,"time",1.5f,"easetype", iTween.EaseType.easeInBack, "looptype", iTween.LoopType.loop));
-    aa = 0;
+    scale = 0;
 }
 
 // Update実行単位
@@ -18,10 +18,10 @@ void Update()
 
     // Grows 2 units per second, so the reticle reaches full size after 0.5 seconds; afterwards the
     // looping scale tween drives x.
-    aa+=Time.deltaTime*2.0f;
-    if(aa <= 1.0f)
+    scale+=Time.deltaTime*2.0f;
+    if(scale <= 1.0f)
     {
-    transform.localScale = new Vector3(aa,aa,1.0f);
+    transform.localScale = new Vector3(scale,scale,1.0f);
     }
 
     if(lockonBall != null)

@@ -132,7 +132,7 @@ public class main : MonoBehaviour
         InitBall(false);
     }
 
-    public void InitBall(bool aaa)
+    public void InitBall(bool firstPlayerOnly)
     {
         Debug.Log("InitBall");
 
@@ -146,9 +146,9 @@ public class main : MonoBehaviour
                 enemyBallCount++;
             }
         }
-        // Size is enemy children plus either one player ball (aaa true) or every "plBall"-tagged
+        // Size is enemy children plus either one player ball (firstPlayerOnly true) or every "plBall"-tagged
         // object; the trim below drops any unused slots.
-        ball[] allBalls2 = new ball[enemyBallCount + (aaa ? 1 : allBallsTmp.Length)];
+        ball[] allBalls2 = new ball[enemyBallCount + (firstPlayerOnly ? 1 : allBallsTmp.Length)];
         eneBalls = new GameObject[enemyBallCount];
         int co = 0;
 
@@ -172,9 +172,9 @@ public class main : MonoBehaviour
                     allBalls2[co].renderer.material.color = new Color(0.6f, 0.7f, 1f);
                 }
                 co++;
-                // With aaa set, only the first player ball is taken, so the array holds exactly
+                // With firstPlayerOnly set, only the first player ball is taken, so the array holds exactly
                 // one player entry.
-                if (aaa)
+                if (firstPlayerOnly)
                 {
                     break;
                 }
@@ -324,7 +324,7 @@ public class main : MonoBehaviour
                 // returns to normal.
                 scoop += (2.1f - scoop) * 2 * Time.deltaTime;
 
-                bool flag = false;
+                bool cameraTurned = false;
                 foreach (ball ba in allBalls)
                 {
                     if (ba != null)
@@ -333,13 +333,13 @@ public class main : MonoBehaviour
                         {
                             if (ba.lookFlag && ba.wait <= 0)
                             {
-                                // Only the ball with TrunNo 1 rotates the camera here; flag then
+                                // Only the ball with TrunNo 1 rotates the camera here; cameraTurned then
                                 // stops the main-ball rotation below from overriding it this
                                 // frame.
                                 if (!ba.autoFlag && ba.Type == 0 && ba.TrunNo == 1)
                                 {
                                     //カメラの角度変更
-                                    flag = true;
+                                    cameraTurned = true;
                                     // The angle is taken in radians so it matches
                                     // cameraRot.
                                     cameraRot += ClassTool.Sabun(cameraRot, ba.transform.eulerAngles.z * Mathf.Deg2Rad) * 2 * Time.deltaTime;
@@ -377,7 +377,7 @@ public class main : MonoBehaviour
                 }
                 if (mainBall != null)
                 {
-                    if (!flag)
+                    if (!cameraTurned)
                     {
                         cameraRot += ClassTool.Sabun(cameraRot, mainBall.transform.eulerAngles.z * Mathf.Deg2Rad) * 2 * Time.deltaTime;
                     }
