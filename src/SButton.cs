@@ -74,8 +74,7 @@ public class SButton : MonoBehaviour {
 	void Awake()
 	{
 		sr =this.GetComponent<SpriteRenderer>();
-		GameObject g =GameObject.Find("Camera");
-		camera = g.GetComponent<Camera>();
+		camera = GameObject.Find("Camera").GetComponent<Camera>();
 
 		Debug.Log(key2.ToString());
 		if(key2!=KeyCode.None)

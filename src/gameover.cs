@@ -26,8 +26,7 @@ public class gameover : MonoBehaviour {
 	}
     void Awake()
     {
-        GameObject infoObject = GameObject.Find("info");
-        this.tm = infoObject.GetComponent<TextMesh>();
+        this.tm = GameObject.Find("info").GetComponent<TextMesh>();
         tm.text="";
     }
 	// Update is called once per frame

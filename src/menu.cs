@@ -70,10 +70,8 @@ public class menu : MonoBehaviour {
 		}
 		mbPrefab = Resources.Load<messageBox>("messageBox");
 		mystical=GameObject.Find("mystical_02");
-		var cu = GameObject.Find("info");
-		tm = cu.GetComponent<TextMesh>();
-		GameObject co = GameObject.Find ("info2");
-		tm2 = co.GetComponent<TextMesh>();
+		tm = GameObject.Find("info").GetComponent<TextMesh>();
+		tm2 = GameObject.Find ("info2").GetComponent<TextMesh>();
 	}
 	//慣性
 	void FixedUpdate () {
